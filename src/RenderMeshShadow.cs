@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class RenderMeshShadow : MonoBehaviour {
+    
+    private Mesh _mesh;
+    public Material mat;
+    void Start()
+    {
+        MeshFilter meshFilter = this.gameObject.AddComponent<MeshFilter>();
+        MeshRenderer renderer = this.gameObject.AddComponent<MeshRenderer>();
+        _mesh = new Mesh();
+        meshFilter.mesh = _mesh;
+
+        renderer.material = mat = Instantiate(mat) as Material;
+    }
+
+    /// <summary>
+    /// Copies vertices, uvs and indices from the given mesh and chooses the topology by index
+    /// count, the same way RenderMesh does.
+    /// </summary>
+    public void UpdateMesh(Mesh mesh)
+    {
+        _mesh.Clear(false);
+        _mesh.vertices = mesh.vertices;
+        _mesh.uv = mesh.uv;
+        if (mesh.triangles.Length == 1)
+        {
+            _mesh.SetIndices(mesh.triangles, MeshTopology.Points, 0);
+        }
+        else if (mesh.triangles.Length == 2)
+        {
+            _mesh.SetIndices(mesh.triangles, MeshTopology.Lines, 0);
+        }
+        else if (mesh.triangles.Length >= 3)
+        {
+            _mesh.SetIndices(mesh.triangles, MeshTopology.Triangles, 0);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RotateObject : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        // Turns one degree per frame, so the speed depends on frame rate.
+        transform.Rotate(0, 1, 0);
+	}
+}
