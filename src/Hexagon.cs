@@ -40,6 +40,13 @@ public class Hexagon
     /// <param name="hexagons"></param>
     public void CreateHexagons(int x, int y, Vector2[] hexagons)
     {
+        for (int row = 0; row < y; row++)
+        {
+            for (int col = 0; col < x; col++)
+            {
+                HexCeilToWorldPos(col, row, ref hexagons[row * x + col]);
+            }
+        }
     }
 
     /// <summary>
