@@ -305,6 +305,7 @@ public class CubePlayer : MonoBehaviour
 							otherCube.isDead = true;
 							killNumber++;
 							killTotalNumber++;
+							ShowkillText();
 							if (!isAi)
 							{
 								CubeMananger.Instance.ShowKillTips(otherCube.color);
@@ -424,7 +425,7 @@ public class CubePlayer : MonoBehaviour
 			{
 				intersectPos.Add(intersection);
 				fromGet.Add(intersectIndex);
-				toGetTo.Add(nextIndex);
+				toGetTo.Add(i);
 			}
 		}
 

@@ -22,11 +22,11 @@ public class MouseControllor : MonoBehaviour {
 			{
 				if (Input.GetKey(KeyCode.LeftArrow))
 				{
-					cubePlayer.action = CubePlayer.Action.ROTATE_COUNTER_CLOCKWISE;
+					cubePlayer.action = CubePlayer.Action.ROTATE_CLOCKWISE;
 				}
 				else if (Input.GetKey(KeyCode.RightArrow))
 				{
-					cubePlayer.action = CubePlayer.Action.ROTATE_CLOCKWISE;
+					cubePlayer.action = CubePlayer.Action.ROTATE_COUNTER_CLOCKWISE;
 				}
 				else
 				{

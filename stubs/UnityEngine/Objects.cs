@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -16,6 +17,10 @@ namespace UnityEngine
         internal bool destroyed;
 
         public static implicit operator bool(Object o) => (object)o != null && !o.destroyed;
+
+        /// <summary>The live components of type T on active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
 
         public static void Destroy(Object obj, float t = 0) => Engine.QueueDestroy(obj, Time.time + t);
 
