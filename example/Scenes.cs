@@ -116,8 +116,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The player in the middle of the lower left, and rivals round it; some turn all the time, so
-	/// they circle back to their area and claim.
+	/// The player in the lower left, and rivals round it; two turn all the time, so they circle
+	/// back to their area and claim.
 	/// </summary>
 	public static void BuildGameLogic()
 	{
@@ -125,7 +125,10 @@ public static class Scenes
 		BuildPiece(new Vector3(-5, -3), new Color(0.2f, 0.6f, 1), true);
 		BuildPiece(new Vector3(4, 4), new Color(1, 0.4f, 0.3f), false).action = CubePlayer.Action.ROTATE_CLOCKWISE;
 		BuildPiece(new Vector3(3, -5), new Color(0.4f, 0.9f, 0.3f), false).action = CubePlayer.Action.ROTATE_COUNTER_CLOCKWISE;
-		BuildPiece(new Vector3(-4, 5), new Color(0.9f, 0.8f, 0.2f), false);
+		// A wavy area of 64 points, 8 to a noise offset.
+		CubePlayer wavy = BuildPiece(new Vector3(-4, 5), new Color(0.9f, 0.8f, 0.2f), false);
+		wavy.birthCount = 64;
+		wavy.changeNumber = 8;
 	}
 
 	public static void Register()

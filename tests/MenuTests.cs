@@ -121,7 +121,6 @@ public class MenuTests : World
 		UnlockManager unlock = new UnlockManager();
 		Assert.Equal(1, unlock.ConsecutiveDay);
 		Assert.True(unlock.Get(1).IsUnlock);
-		Assert.Equal("Play 1 consecutive day", string.Format(unlock.Get(1).UnlockITC, unlock.Get(1).UnlockMaxNum));
 		PlayerPrefs.SetString("LoginTime", (now - 2 * 86400).ToString());
 		unlock = new UnlockManager();
 		Assert.Equal(0, unlock.ConsecutiveDay);
@@ -141,8 +140,15 @@ public class MenuTests : World
 		unlock.GameEndCheackUnlock();
 		Assert.True(unlock.Get(2).IsUnlock);
 
+		for (int i = 0; i < 10; i++)
+		{
+			Assert.False(unlock.Get(20).IsUnlock);
+			unlock.AddReviveNum();
+		}
+
 		UnlockManager saved = new UnlockManager();
-		Assert.All(new[] { 1, 2, 3, 5, 6, 15, 17 }, i => Assert.True(saved.Get(i).IsUnlock));
+		Assert.Equal(10, saved.ReviveNum);
+		Assert.All(new[] { 1, 2, 3, 5, 6, 15, 17, 20 }, i => Assert.True(saved.Get(i).IsUnlock));
 		Assert.False(saved.Get(7).IsUnlock);
 		Assert.Equal(30 / 50f, saved.Get(7).Progress);
 	}

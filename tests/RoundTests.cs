@@ -195,4 +195,15 @@ public class RoundTests : World
 		AssertNear(new Vector3(player.pos.x, player.pos.y, -10), manager.mainCamera.transform.position);
 		Assert.True(player.pos.x > 1);
 	}
+
+	[Fact]
+	public void TheStartPlaysARoundToItsEnd()
+	{
+		string output = Printed(Program.Main);
+		Assert.Contains("Name: Robin", output);
+		Assert.Contains("Next skin: Play 1 consecutive day, 0%", output);
+		Assert.Matches(@"Best cover [1-9]\d\.\d\d%", output);
+		Assert.Contains("Unlocked skins: 0 ", output);
+		Assert.False(CubeMananger.Instance.player);
+	}
 }
