@@ -144,6 +144,8 @@ public class RoundTests : World
 		// About two seconds outside the area, the whole way round.
 		Assert.InRange(unlock.AGameSurvivalTime, 2, 3);
 		Assert.Equal(unlock.AGameSurvivalTime / 5, unlock.Get(3).Progress, 4);
+		// The player, though the biggest piece, is no king to kill.
+		Assert.False(unlock.IsKillKing);
 	}
 
 	[Fact]

@@ -155,13 +155,13 @@ namespace UnityEngine
     /// <summary>Kept in memory; Save writes them to PlayerPrefs.txt in the working folder, read back at the next start.</summary>
     public static class PlayerPrefs
     {
-        private const string File = "PlayerPrefs.txt";
+        private const string FileName = "PlayerPrefs.txt";
         private static readonly Dictionary<string, object> _prefs = new Dictionary<string, object>();
 
         static PlayerPrefs()
         {
-            if (!System.IO.File.Exists(File)) return;
-            foreach (string[] p in System.IO.File.ReadAllLines(File).Select(l => l.Split('\t')))
+            if (!File.Exists(FileName)) return;
+            foreach (string[] p in File.ReadAllLines(FileName).Select(l => l.Split('\t')))
             {
                 string v = Uri.UnescapeDataString(p[2]);
                 _prefs[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? int.Parse(v) : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
@@ -178,7 +178,7 @@ namespace UnityEngine
         public static bool HasKey(string key) => _prefs.ContainsKey(key);
         public static void DeleteAll() => _prefs.Clear();
 
-        public static void Save() => System.IO.File.WriteAllLines(File, _prefs.Select(p =>
+        public static void Save() => File.WriteAllLines(FileName, _prefs.Select(p =>
             Uri.EscapeDataString(p.Key) + "\t" + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" +
             Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
     }

@@ -28,7 +28,7 @@ namespace UnityEngine
         /// Copies a Material, or a GameObject (or a component's GameObject) with its children and
         /// components; references inside the copied tree point at the copy.
         /// </summary>
-        public static T Instantiate<T>(T original, Transform parent = null) where T : Object
+        public static T Instantiate<T>(T original) where T : Object
         {
             if (original is Material m) return new Material(m) as T;
             GameObject src = original is Component c ? c.gameObject : (GameObject)(Object)original;
@@ -38,7 +38,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (f.GetValue(o) is Object r && map.TryGetValue(r, out Object to))
                         f.SetValue(o, to);
-            copy.transform.SetParent(parent ?? src.transform.parent);
+            copy.transform.SetParent(src.transform.parent);
             if (copy.activeInHierarchy) copy.Activate(true);
             return (T)map[original];
         }
