@@ -21,7 +21,6 @@ namespace UnityEngine
             Debug.Log($"[Java] {className}.{method}({string.Join(", ", args)})");
         }
 
-        public void Call(string methodName, params object[] args) => Record(methodName, args);
         public void CallStatic(string methodName, params object[] args) => Record(methodName, args);
 
         public T Call<T>(string methodName, params object[] args)

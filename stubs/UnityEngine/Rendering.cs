@@ -44,7 +44,6 @@ namespace UnityEngine
         public Material() { }
         public Material(Material source) { name = source.name; _properties = new Dictionary<string, object>(source._properties); }
         public void SetColor(string name, Color value) => _properties[name] = value;
-        public Color GetColor(string name) => _properties.TryGetValue(name, out object v) ? (Color)v : default;
         public void SetTexture(string name, Texture2D value) => _properties[name] = value;
     }
 
@@ -54,7 +53,6 @@ namespace UnityEngine
         private readonly int _width;
         public Texture2D(int width, int height) { _width = width; _pixels = new Color[width * height]; }
         public Color GetPixel(int x, int y) => _pixels[y * _width + x];
-        public void SetPixel(int x, int y, Color color) => _pixels[y * _width + x] = color;
     }
 
     public class TextAsset : Object
