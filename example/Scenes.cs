@@ -28,8 +28,7 @@ public static class Scenes
 
 	public static MainMenuUIControl BuildMenu()
 	{
-		GameObject root = new GameObject("MainMenu");
-		root.SetActive(false);
+		GameObject root = MakeObject("MainMenu", null, false);
 		MainMenuUIControl menu = root.AddComponent<MainMenuUIControl>();
 		PlayerRecord record = root.AddComponent<PlayerRecord>();
 		menu.heighestScore = Make<Text>("HighestScore", root.transform);
@@ -83,8 +82,7 @@ public static class Scenes
 
 	public static CubePlayer BuildPiece(Vector3 birthPos, Color color, bool isPlayer)
 	{
-		GameObject go = new GameObject("Cube");
-		go.SetActive(false);
+		GameObject go = MakeObject("Cube", null, false);
 		CubePlayer piece = go.AddComponent<CubePlayer>();
 		piece.birthPos = birthPos;
 		piece.color = color;

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the frame loop, time, input, PlayerPrefs, logging and scene loading.
 // The host (a start program or a test) sets input and calls Engine.Step for each frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
