@@ -103,6 +103,7 @@ public class CubePlayer : MonoBehaviour
 			XSingleton<UnlockManager>.Instance.AddIsKillKing();
 		}
 		CubeMananger.Instance.RemoveCube(this);
+		Destroy(cubeRender.material);
 	}
 
 	/// <summary>
@@ -129,8 +130,8 @@ public class CubePlayer : MonoBehaviour
 			}
 			
 			// Copies the shared material so the color set below tints only this piece, not every
-			// renderer sharing it.
-			cubeRender.material = Instantiate(cubeRender.material) as Material;
+			// renderer sharing it; the copy is destroyed with the piece.
+			cubeRender.material = Instantiate(cubeRender.sharedMaterial) as Material;
 			
 			if (changeColor)
 			{

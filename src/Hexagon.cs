@@ -100,16 +100,17 @@ public class Hexagon
             if (xDir * curHexagonWidth + yDir * curHexagonHeight > check)
             {
                 xRectCount += 1;
-                if ((yRectCount & 1) == 1) yRectCount -= 1;
+                if ((xRectCount & 1) == 0) yRectCount += 1;
             }
         }
         else
         {
-            if ((xDir * curHexagonWidth - yDir * curHexagonHeight) > check)
+            // Here the centres are the lower-right and upper-left corners, split at (W²-H²)/2.
+            if ((xDir * curHexagonWidth - yDir * curHexagonHeight) > check - curHexagonHeight * curHexagonHeight)
             {
                 xRectCount += 1;
-                if ((yRectCount & 1) == 1) yRectCount += 1;
             }
+            else if ((xRectCount & 1) == 0) yRectCount += 1;
         }
 
         x = xRectCount;

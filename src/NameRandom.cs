@@ -33,9 +33,9 @@ public class NameRandom : MonoBehaviour
 		if (stringLines == null && TextFile)
 		{
 			// Removing carriage returns lets files with either line ending split into the same
-			// names.
+			// names; empty lines, such as after the last line break, are no names.
 			string temp = TextFile.text.Replace("\r", "");
-			stringLines = temp.Split('\n');
+			stringLines = temp.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		if (stringLines != null)

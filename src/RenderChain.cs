@@ -29,6 +29,11 @@ public class RenderChain : MonoBehaviour {
 		mr.materials = new Material[]{matCut, mat};
 	}
 
+	void OnDestroy()
+	{
+		Destroy(mat);
+	}
+
 	/// <summary>
 	/// Bounding-box overlap test; a cheap filter before the exact trail crossing check.
 	/// </summary>

@@ -28,6 +28,11 @@ public class RenderMesh : MonoBehaviour {
         renderer.material =mat= Instantiate(mat) as Material;
 	}
 
+    void OnDestroy()
+    {
+        Destroy(mat);
+    }
+
 	public void Initial(Vector2 p)
     {
 

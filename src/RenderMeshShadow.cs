@@ -14,6 +14,11 @@ public class RenderMeshShadow : MonoBehaviour {
         renderer.material = mat = Instantiate(mat) as Material;
     }
 
+    void OnDestroy()
+    {
+        Destroy(mat);
+    }
+
     /// <summary>
     /// Copies vertices, uvs and indices from the given mesh and chooses the topology by index
     /// count, the same way RenderMesh does.
@@ -23,17 +28,17 @@ public class RenderMeshShadow : MonoBehaviour {
         _mesh.Clear(false);
         _mesh.vertices = mesh.vertices;
         _mesh.uv = mesh.uv;
-        if (mesh.triangles.Length == 1)
+        if (mesh.GetIndices(0).Length == 1)
         {
-            _mesh.SetIndices(mesh.triangles, MeshTopology.Points, 0);
+            _mesh.SetIndices(mesh.GetIndices(0), MeshTopology.Points, 0);
         }
-        else if (mesh.triangles.Length == 2)
+        else if (mesh.GetIndices(0).Length == 2)
         {
-            _mesh.SetIndices(mesh.triangles, MeshTopology.Lines, 0);
+            _mesh.SetIndices(mesh.GetIndices(0), MeshTopology.Lines, 0);
         }
-        else if (mesh.triangles.Length >= 3)
+        else if (mesh.GetIndices(0).Length >= 3)
         {
-            _mesh.SetIndices(mesh.triangles, MeshTopology.Triangles, 0);
+            _mesh.SetIndices(mesh.GetIndices(0), MeshTopology.Triangles, 0);
         }
     }
 }

@@ -99,6 +99,13 @@ public class GeometryTests : World
 				Assert.Equal(pos, cells[y * 4 + x]);
 				hexagon.WorldPosToHexCeil(pos, out int cellX, out int cellY);
 				Assert.Equal((x, y), (cellX, cellY));
+				// Points off the centre, towards each corner of the cell, stay in it.
+				for (int corner = 0; corner < 6 && x > 0 && y > 0; corner++)
+				{
+					float angle = corner * Mathf.PI / 3;
+					hexagon.WorldPosToHexCeil(pos + new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * 0.8f, out cellX, out cellY);
+					Assert.Equal((x, y), (cellX, cellY));
+				}
 			}
 		}
 	}

@@ -74,7 +74,11 @@ namespace UnityEngine
             if (!_coroutines.Contains(co)) _coroutines.Add(co);
         }
 
-        internal static void QueueDestroy(Object obj, float due) => _destroys.Add(((GameObject)obj, due));
+        internal static void QueueDestroy(Object obj, float due)
+        {
+            if (obj is GameObject go) _destroys.Add((go, due));
+            else obj.destroyed = true;
+        }
 
         private static void DestroyNow(GameObject go)
         {

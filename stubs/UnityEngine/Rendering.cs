@@ -30,6 +30,7 @@ namespace UnityEngine
         public void SetUVs(int channel, List<Vector3> uvs) => _uv = uvs.Select(v => (Vector2)v).ToList();
         public void SetTriangles(int[] triangles, int submesh) => SetIndices(triangles, MeshTopology.Triangles, submesh);
         public MeshTopology GetTopology(int submesh) => _topology;
+        public int[] GetIndices(int submesh) => (int[])_indices.Clone();
 
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
         {
@@ -71,6 +72,7 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] materials = new Material[1];
         public Material material { get => materials[0]; set => materials = new[] { value }; }
+        public Material sharedMaterial => materials[0];
     }
 
     public class MeshRenderer : Renderer { }
