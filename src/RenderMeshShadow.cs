@@ -28,17 +28,18 @@ public class RenderMeshShadow : MonoBehaviour {
         _mesh.Clear(false);
         _mesh.vertices = mesh.vertices;
         _mesh.uv = mesh.uv;
-        if (mesh.GetIndices(0).Length == 1)
+        int[] indices = mesh.GetIndices(0);
+        if (indices.Length == 1)
         {
-            _mesh.SetIndices(mesh.GetIndices(0), MeshTopology.Points, 0);
+            _mesh.SetIndices(indices, MeshTopology.Points, 0);
         }
-        else if (mesh.GetIndices(0).Length == 2)
+        else if (indices.Length == 2)
         {
-            _mesh.SetIndices(mesh.GetIndices(0), MeshTopology.Lines, 0);
+            _mesh.SetIndices(indices, MeshTopology.Lines, 0);
         }
-        else if (mesh.GetIndices(0).Length >= 3)
+        else if (indices.Length >= 3)
         {
-            _mesh.SetIndices(mesh.GetIndices(0), MeshTopology.Triangles, 0);
+            _mesh.SetIndices(indices, MeshTopology.Triangles, 0);
         }
     }
 }
